@@ -187,6 +187,7 @@ public class VrPlayerUIContrl : BasePlayerUI
         }
 
         mCallback = null;
+        mVrVideoContinuePlayTrans.gameObject.SetActive(false);
     }
 
     void OnPlayVideo(GameObject go)

@@ -77,6 +77,8 @@ public class VideoCtrl : BaseCtrl,IPlayer
                 if (yesOrNo)
                 {
                     Debug.Log("Player continue play!");
+                    mVlcMediaPlayer.SetMedia(new Uri(m_info.path));
+                    StartCoroutine(LazySeekTo(0, m_info.passedTime));
                 }
                 else
                 {
@@ -87,6 +89,9 @@ public class VideoCtrl : BaseCtrl,IPlayer
 
         RegisterEvents();
         updateCoroutine = StartCoroutine(UpdatePlayProgress());
+        mHasCaption = CaptionController.Instance.InitCaption(m_info.path);
+        if (mHasCaption)
+            UpdateCapiton();
 
         m_UICtrl.SetMediaName(m_info.name);
 
@@ -180,7 +185,7 @@ public class VideoCtrl : BaseCtrl,IPlayer
     private DirectoryInfo GetVlcControlNeedLibDirectory()
     {
         string cmdLine = Environment.GetCommandLineArgs()[0];
-        string currPath = cmdLine.Remove(cmdLine.LastIndexOf("\\"));
+        string currPath = cmdLine.Remove(cmdLine.LastIndexOf(Path.DirectorySeparatorChar));
 
         DirectoryInfo vlcLibDirectory = null;
 
@@ -447,7 +452,7 @@ namespace Media
     /// <summary>
     /// 支持同时接受拖拽和点击事件的滑动条控件
     /// </summary>
-    public class VideoSlider : Slider, IPointerClickHandler, IBeginDragHandler, IEndDragHandler
+    public class VRVideoSlider : Slider, IPointerClickHandler, IBeginDragHandler, IEndDragHandler
     {
 
         private bool bDrag = false;//  在拖拽过程中 不要刷新进度条

@@ -18,11 +18,13 @@ public class CameraRotateCtrl : MonoBehaviour
 	void OnEnable()
 	{
 		EasyTouch.On_Swipe += OnDrag;
+		EasyTouch.On_DoubleTap += OnDoubleTap;
 	}
 
 	void OnDisable()
 	{
 		EasyTouch.On_Swipe -= OnDrag;
+		EasyTouch.On_DoubleTap -= OnDoubleTap;
 	}
 	void Update()
 	{

@@ -139,6 +139,7 @@ public class BakePlayerUICtrl : BasePlayerUI
 		m_TopBar = this.transform.FindChild("TopBar");
 		m_BottomBar = this.transform.FindChild("BottomBar");
 		m_BackBtn = this.transform.Find("TopBar/BackBtn").GetComponent<Button>();
+		m_BackBtn.onClick.AddListener(ClickReturnBtn);
 
 		m_CurVideoTime = m_BottomBar.FindChild("CurVideoTimeTxt").GetComponent<Text>();
 		m_TotalVideoTime = m_BottomBar.FindChild("TotalVideoTimeTxt").GetComponent<Text>();
@@ -455,6 +456,7 @@ public class BakePlayerUICtrl : BasePlayerUI
 	void ClickReturnBtn()
 	{
 		Debug.LogWarning(" ****return****** ");
+		Application.Quit();
 	}
 
 	void PauseVideo()
