@@ -43,7 +43,6 @@ namespace UnityEngine
         bool m_ActiveSelf = true;
         int m_Layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -206,7 +205,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
-        public void StopAllCoroutines() { EngineHost.StopAll(this); }
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
     }
@@ -231,7 +229,7 @@ namespace UnityEngine
 
     public class WaitForEndOfFrame : YieldInstruction { }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> m_Children = new List<Transform>();
         Transform m_Parent;
@@ -254,10 +252,6 @@ namespace UnityEngine
             if (p != null) p.m_Children.Add(this);
             if (worldPositionStays) { position = pos; rotation = rot; }
         }
-
-        public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int i) { return m_Children[i]; }
-        public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
         internal void CollectTree(List<GameObject> list)
         {

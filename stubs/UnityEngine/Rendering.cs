@@ -34,8 +34,6 @@ namespace UnityEngine
             name = string.Empty;
         }
 
-        public TextureFormat format { get { return m_Format; } }
-
         public static Texture2D blackTexture
         {
             get
