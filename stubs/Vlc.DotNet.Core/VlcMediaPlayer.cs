@@ -75,14 +75,11 @@ namespace Vlc.DotNet.Core
         internal int m_Volume = 100;
         internal AudioManagement(VlcMediaPlayer owner) { m_Owner = owner; }
 
-        /// <summary>0..100 (and above); what was set reads back even while no audio output exists yet.</summary>
+        /// <summary>0..100 (and above): what was set, handed to libvlc now and again at each start of playback,
+        /// since libvlc has no audio output to hold it before playing and cannot read it back from the memory output.</summary>
         public int Volume
         {
-            get
-            {
-                int v = m_Owner.m_Player.Volume;
-                return v >= 0 ? v : m_Volume;
-            }
+            get { return m_Volume; }
             set
             {
                 m_Volume = value;
@@ -96,6 +93,7 @@ namespace Vlc.DotNet.Core
         LibVLC m_LibVLC;
         internal MediaPlayer m_Player;
         Uri m_Uri;
+        Media m_Media;
         long? m_PendingTime;
         float? m_PendingPosition;
 
@@ -127,7 +125,7 @@ namespace Vlc.DotNet.Core
             m_Player.SetAudioCallbacks((data, samples, count, pts) => { }, null, null, null, null);
             m_Player.Playing += (s, e) =>
             {
-                if (Audio.m_Volume != m_Player.Volume) System.Threading.ThreadPool.QueueUserWorkItem(_ => m_Player.Volume = Audio.m_Volume);
+                System.Threading.ThreadPool.QueueUserWorkItem(_ => m_Player.Volume = Audio.m_Volume);
                 Raise(Playing, new VlcMediaPlayerPlayingEventArgs());
             };
             m_Player.PositionChanged += (s, e) => Raise(PositionChanged, new VlcMediaPlayerPositionChangedEventArgs(e.Position));
@@ -164,9 +162,11 @@ namespace Vlc.DotNet.Core
                 long start = m_PendingTime ?? (long)((m_PendingPosition ?? 0f) * Math.Max(0, Length));
                 m_PendingTime = null;
                 m_PendingPosition = null;
-                m_Player.Media = start > 0
+                if (m_Media != null) m_Media.Dispose();
+                m_Media = start > 0
                     ? new Media(m_LibVLC, m_Uri, ":start-time=" + (start / 1000.0).ToString(CultureInfo.InvariantCulture))
                     : new Media(m_LibVLC, m_Uri);
+                m_Player.Media = m_Media;
             }
             m_Player.Play();
         }
@@ -181,7 +181,7 @@ namespace Vlc.DotNet.Core
             get
             {
                 long l = m_Player.Length;
-                return l > 0 || m_Player.Media == null ? l : m_Player.Media.Duration;
+                return l > 0 || m_Media == null ? l : m_Media.Duration;
             }
         }
 
@@ -210,6 +210,7 @@ namespace Vlc.DotNet.Core
         public void Dispose()
         {
             m_Player.Dispose();
+            if (m_Media != null) m_Media.Dispose();
             m_LibVLC.Dispose();
         }
     }
