@@ -151,19 +151,13 @@ namespace UnityEngine
             else if (cur is IEnumerator) co.m_WaitFor = StartCoroutine(co.m_Owner, (IEnumerator)cur);
         }
 
-        internal static void StopAll(MonoBehaviour owner)
+        internal static void StopAll(Behaviour owner)
         {
             foreach (Coroutine co in s_Coroutines)
             {
                 if (co.m_Owner == (object)owner) co.m_Done = true;
             }
             s_Invokes.RemoveAll(i => i.Key.m_Owner == (object)owner);
-        }
-
-        internal static void StopAll(Behaviour b)
-        {
-            MonoBehaviour mb = b as MonoBehaviour;
-            if (mb != null) StopAll(mb);
         }
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
