@@ -1,7 +1,8 @@
 // Stand-in for the project's customised Vlc.DotNet.Core: VlcMediaPlayer and its event args, handing the work on to
 // LibVLCSharp over the system's libvlc. Video is decoded into Width x Height RV24 frames in memory
-// (MemoryRenderer.CurrentBytes is the newest), audio is played into memory so that no sound device is needed,
-// libvlc's events are forwarded, and a Time or Position set while stopped or ended takes effect at the next Play.
+// (MemoryRenderer.CurrentBytes is the newest), handed over as the customised library hands them: rows from the top,
+// 3 bytes a pixel in B,G,R order (libvlc writes R,G,B). Audio is played into memory so that no sound device is
+// needed, libvlc's events are forwarded, and a Time or Position set while stopped or ended takes effect at the next Play.
 using System;
 using System.Globalization;
 using System.IO;
@@ -38,7 +39,7 @@ namespace Vlc.DotNet.Core
         int m_Size;
         volatile byte[] m_Current;
 
-        /// <summary>The newest decoded frame (Width x Height, 3 bytes a pixel), or null before the first.</summary>
+        /// <summary>The newest decoded frame (Width x Height, 3 bytes a pixel, B,G,R), or null before the first.</summary>
         public byte[] CurrentBytes { get { return m_Current; } }
 
         internal void Attach(MediaPlayer player, int width, int height)
@@ -59,6 +60,12 @@ namespace Vlc.DotNet.Core
         {
             byte[] frame = new byte[m_Size];
             Marshal.Copy(m_Buffer, frame, 0, m_Size);
+            for (int i = 0; i < m_Size; i += 3)
+            {
+                byte r = frame[i];
+                frame[i] = frame[i + 2];
+                frame[i + 2] = r;
+            }
             m_Current = frame;
         }
 

@@ -112,8 +112,15 @@ namespace Player.Tests
                 EngineHost.Frame(0.05f);
             }
             Assert.True(UI("Vr_Video_Panel").activeSelf);
+            EngineHost.Click(UI("Vr_Video_Panel/Button_Pause"));
             Frames(3.2f);
             Assert.False(UI("Vr_Video_Panel").activeSelf);
+
+            // paused, the user looks up, then down again once the 2 s have passed: the panel shows again
+            scene.Camera.transform.eulerAngles = new Vector3(-10, 0, 0);
+            Frames(2.1f);
+            Assert.False(UI("Vr_Video_Panel").activeSelf);
+            LookDownUntilThePanelShows("Vr_Video_Panel");
         }
 
         [Fact]

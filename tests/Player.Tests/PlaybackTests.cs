@@ -36,10 +36,10 @@ namespace Player.Tests
             Assert.Contains("00:03 / 00:04", times);
             Assert.True(SliderValue > 0.7f);
 
-            // the frame is flipped into the texture: the clip's one-colour top half is at the texture's top rows
+            // the frame is flipped into the texture in its own colours: the clip's red top half is at the texture's top rows
             Assert.Equal(2800, tex.width);
             Color top = Average(tex, 1300), bottom = Average(tex, 100);
-            Assert.True(Mathf.Max(top.r, top.b) > 0.8f && Mathf.Min(top.r, top.b) < 0.2f && top.g < 0.2f, top.ToString());
+            Assert.True(top.r > 0.8f && top.g < 0.2f && top.b < 0.2f, top.ToString());
             Assert.True(System.Math.Abs(bottom.r - top.r) + System.Math.Abs(bottom.g - top.g) + System.Math.Abs(bottom.b - top.b) > 0.3f, bottom.ToString());
 
             EngineHost.Click(UI("ReplayBtn"));

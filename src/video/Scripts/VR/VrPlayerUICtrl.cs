@@ -122,7 +122,7 @@ public class VrPlayerUIContrl : BasePlayerUI
 
         mTime -= Time.deltaTime;
 
-        if (mShowState == VR_MODE_UI_STATE.READY)
+        if (mShowState == VR_MODE_UI_STATE.HIDE)
         {
             float lookUpdownAngle = Vector3.Angle(mCamera.transform.forward, Vector3.up);
 
