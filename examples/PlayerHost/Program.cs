@@ -16,15 +16,15 @@ namespace PlayerHost
         public static int Main(string[] args)
         {
             string path = null;
-            bool vr = false;
+            bool vr = false, badLayout = false;
             MEDIA_LAYOUT_TYPE layout = MEDIA_LAYOUT_TYPE.NORMAL;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--vr") vr = true;
-                else if (args[i] == "--layout" && i + 1 < args.Length) layout = (MEDIA_LAYOUT_TYPE)Enum.Parse(typeof(MEDIA_LAYOUT_TYPE), args[++i], true);
+                else if (args[i] == "--layout" && i + 1 < args.Length) badLayout = !Enum.TryParse(args[++i], true, out layout);
                 else path = args[i];
             }
-            if (path == null || !File.Exists(path))
+            if (badLayout || path == null || !File.Exists(path))
             {
                 Console.Error.WriteLine("usage: PlayerHost VIDEO [--vr] [--layout NORMAL|TOP_BOTTOM|LEFT_RIGHT|TALROVEX]");
                 return 2;

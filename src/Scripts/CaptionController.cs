@@ -82,13 +82,13 @@ public class CaptionController : MonoBehaviour
 
     private bool LoadCaptionFile(string mediaPath)
     {
-        string videoName = mediaPath.Split(new char[1] { '.' })[0];
+        string videoName = Path.ChangeExtension(mediaPath, null);
         string captionPath = videoName + ".srt";
 
         if (File.Exists(captionPath))
         {
             ReadCaptionFile(captionPath);
-            return true;
+            return activeSRTList != null;
         }
 
         captionPath = videoName + ".ass";
@@ -96,7 +96,7 @@ public class CaptionController : MonoBehaviour
         if (File.Exists(captionPath))
         {
             ReadCaptionFile(captionPath);
-            return true;
+            return activeSRTList != null;
         }
 
         return false;
@@ -110,7 +110,7 @@ public class CaptionController : MonoBehaviour
         {
             Debug.LogWarning("load ------------> srt <------------caption file !!");
             SRTReader mReader = new SRTReader();
-            if (mReader.Load(captionFile))
+            if (mReader.Load(captionFile) && mReader.getSRTList().Count > 0)
             {
                 activeSRTList = mReader.getSRTList();
                 mDurationTime = activeSRTList[activeSRTList.Count - 1].time_Start + activeSRTList[activeSRTList.Count - 1].time;
@@ -124,6 +124,8 @@ public class CaptionController : MonoBehaviour
             activeSRTList = mAssEvents.getCaptionList();
             mDurationTime = activeSRTList[activeSRTList.Count - 1].time_Start + activeSRTList[activeSRTList.Count - 1].time;
         }
+        if (activeSRTList == null)
+            return;
         Debug.LogWarning("Load SRT CaptionFile/Count：" + activeSRTList.Count + " starttime "
             + activeSRTList[0].time_Start + " time " + activeSRTList[0].time + " text " + activeSRTList[0].text);
     }
@@ -171,6 +173,8 @@ public class CaptionController : MonoBehaviour
                 break;
             }
         }
+        if (mTargetTime > activeSRTList[count - 1].time_Start)
+            ChangeText(count - 1);
 
     }
 

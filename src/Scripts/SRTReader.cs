@@ -95,7 +95,8 @@ public class SRTReader
                     }
                 } while (line != null);
 
-                srtArray.Add(MyCaption.CreateInstance(text, duration, time_progress));
+                if (readFlag == readState.text)
+                    srtArray.Add(MyCaption.CreateInstance(text, duration, time_progress));
 
                 theReader.Close();
 

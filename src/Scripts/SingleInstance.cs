@@ -14,7 +14,8 @@ public class SingleInstance<T> where T : class, new()
         {
             lock (m_obj)
             {
-                m_instance = new T();
+                if (m_instance == null)
+                    m_instance = new T();
             }
         }
         return m_instance;

@@ -104,7 +104,7 @@ namespace Player.Tests
             Assert.False(UI("Vr_Video_Panel").activeSelf);
             Frames(0.4f);
             Assert.True(UI("Vr_Video_Panel").activeSelf);
-            Assert.True(Vector3.Distance(scene.Camera.transform.forward * 2, scene.UI.transform.position) < 0.01f);
+            Assert.True(Vector3.Distance(scene.Camera.transform.position + scene.Camera.transform.forward * 3, scene.UI.transform.position) < 0.01f);
 
             for (int i = 0; i < 80; i++)
             {

@@ -114,9 +114,8 @@ namespace Player.Tests
         public void CaptionsFromAssShowInStep()
         {
             Start(Media("clip.ass"), false);
-            Until(() => scene.CaptionText.EndsWith("kept"));
-            Assert.DoesNotContain("{", scene.CaptionText);
-            Until(() => scene.CaptionText == "SecondASSline");
+            Until(() => scene.CaptionText == "First, with commas, kept");
+            Until(() => scene.CaptionText == "Second ASS line");
         }
 
         [Fact]

@@ -52,10 +52,10 @@ namespace Player.Tests
                     Assert.Same(left, CLProjecteeBase.m_left);
                     Assert.True(left.activeSelf);
                     Assert.Same(tex, left.GetComponent<MeshRenderer>().material.mainTexture);
+                    Assert.NotEmpty(devices);
                     Assert.All(devices, d => Assert.Equal(IsDual(type) ? DEVICE_TYPE.VR_STAND_SCREEN : DEVICE_TYPE.NORMAL_SIMGLE_SCREEN, d));
                     if (IsDual(type))
                     {
-                        Assert.NotEmpty(devices);
                         Assert.True(right.activeSelf);
                         Assert.Equal(leftView, left.layer);
                         Assert.Equal(rightView, right.layer);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace ASSParser
@@ -188,9 +189,9 @@ namespace ASSParser
             //0:02:19.73
             string[] timeData = _time.Split(new char[1] { ':' });
             
-            resulte = float.Parse(timeData[0]) * 3600
-            + float.Parse(timeData[1]) * 60
-            + float.Parse(timeData[2]);
+            resulte = float.Parse(timeData[0], CultureInfo.InvariantCulture) * 3600
+            + float.Parse(timeData[1], CultureInfo.InvariantCulture) * 60
+            + float.Parse(timeData[2], CultureInfo.InvariantCulture);
 
             return resulte;
         }

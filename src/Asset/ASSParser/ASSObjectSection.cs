@@ -47,12 +47,12 @@ namespace ASSParser
 
             foreach (string line in objectLines)
             {
-                string tempLine = line.Replace(" ", String.Empty);
+                string tempLine = line.Trim();
                 if (String.Compare(tempLine, String.Empty) == 0) { continue; } // skip empty lines.
 
                 if (tempLine.StartsWith("Format:", StringComparison.OrdinalIgnoreCase))
                 {
-                    format = new ASSObjectFormat(tempLine);
+                    format = new ASSObjectFormat(tempLine.Replace(" ", String.Empty));
                     continue;
                 }
 
@@ -75,7 +75,7 @@ namespace ASSParser
                 {
                     obj.Starter = tempLine.Substring(0, tempLine.IndexOf(":") + 1);
                 }
-                tempLine = tempLine.Replace(obj.Starter, String.Empty);
+                tempLine = tempLine.Substring(obj.Starter.Length);
                 tempLine = tempLine.Trim();
 
                 string[] parameters = tempLine.Split(new char[] { ',' });
@@ -86,7 +86,7 @@ namespace ASSParser
                     StringBuilder restValue = new StringBuilder();
                     for (int paranIdx = format.Count - 1; paranIdx < parameters.Length; paranIdx++)
                     {
-                        restValue.Append(parameters[paranIdx]);
+                        restValue.Append(paranIdx < format.Count ? parameters[paranIdx] : "," + parameters[paranIdx]);
                     }
 
                     parameters[format.Count - 1] = restValue.ToString();

@@ -16,6 +16,8 @@ namespace OBMENEX
 
       m_left.SetActive(true);
       m_left.GetComponent<MeshRenderer>().material.SetTexture("_MainTex", tex);
+
+      LProjecteeManager.m_SeportDeviceCg.Invoke(DEVICE_TYPE.NORMAL_SIMGLE_SCREEN);
     }
 
     void Init()
@@ -383,6 +385,8 @@ namespace OBMENEX
 
       m_left.SetActive(true);
       m_left.GetComponent<MeshRenderer>().material.SetTexture("_MainTex", tex);
+
+      LProjecteeManager.m_SeportDeviceCg.Invoke(DEVICE_TYPE.NORMAL_SIMGLE_SCREEN);
     }
 
     public override void DeActive()

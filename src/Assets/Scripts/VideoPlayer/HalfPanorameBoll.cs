@@ -88,7 +88,7 @@ public class HalfPanorameBoll
         m_Renderer.sharedMaterial = new Material(Shader.Find("Custom/Unlit_SphereInside"));
         tex_ = new Texture2D(400, 400, TextureFormat.RGB24, false);
         tex_.Apply();
-        m_Renderer.sharedMaterial.SetTexture("_MainTex", (Texture2D)Resources.Load("Texture/skybox.jpg"));
+        m_Renderer.sharedMaterial.SetTexture("_MainTex", (Texture2D)Resources.Load("Texture/skybox"));
 
 
         //bone权重

@@ -163,8 +163,8 @@ public class VrPlayerUIContrl : BasePlayerUI
 
     Vector3 CaculatePositon(float radius)
     {
-        Vector3 mainCameraDir = mMainCameraForward;
-        return mainCameraDir + mMainCameraForward.normalized;
+        Vector3 mainCameraDir = mCamera.transform.position;
+        return mainCameraDir + mMainCameraForward.normalized * radius;
     }
 
     void OnReplayEvent(GameObject go)
@@ -227,7 +227,7 @@ public class VrPlayerUIContrl : BasePlayerUI
     {
         if (this.mVrVideoPlayEndTrans != null && this.mVrVideoPlayEndTrans.gameObject.activeSelf)
         {
-            yield return null;
+            yield break;
         }
 
         UpdatePosition();

@@ -38,6 +38,8 @@ public class VideoCtrl : BaseCtrl,IPlayer
 
     void Start()
     {
+        if (mCurrentTexture != null)
+            Destroy(mCurrentTexture);
         mCurrentTexture = new Texture2D(defaultWidth, defaultHeight, TextureFormat.RGB24, false);
     }
 
@@ -82,7 +84,8 @@ public class VideoCtrl : BaseCtrl,IPlayer
                 }
                 else
                 {
-                    //Do nothing
+                    mVlcMediaPlayer.SetMedia(new Uri(m_info.path));
+                    mVlcMediaPlayer.Play();
                 }
             });
         }
@@ -114,6 +117,7 @@ public class VideoCtrl : BaseCtrl,IPlayer
         if (soundOff)
         {
             m_UICtrl.UpdateVolumePrecent(m_PreVolume);
+            mVlcMediaPlayer.Audio.Volume = m_PreVolume;
             OnSoundSwitch(true);
         }
         else
@@ -502,9 +506,9 @@ namespace Media
             {
 
                 m_BufferRect = m_BufferTrans.rectTransform();
-            }
 
-            m_BufferRect.anchorMax = new Vector2(0, 1);
+                m_BufferRect.anchorMax = new Vector2(0, 1);
+            }
         }
 
         #region 继承自IBeginDragHandler、IEndDragHandler 接口

@@ -41,6 +41,8 @@ namespace Media
             capationToggleEvent = null;
             capationVerifyEvent = null;
             volumeChangedEvent = null;
+            volumeAdjustMentEvent = null;
+            soundSwitchEvent = null;
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace ASSParser
 				else
 				{
 					string key = info.Split(':')[0];
-					string val = info.Split(':')[1];
+					string val = info.Substring(info.IndexOf(':') + 1);
 					key = key.Trim();
 					val = val.Trim();
 					if (scriptInfos.ContainsKey(key))
