@@ -163,8 +163,8 @@ public class VrPlayerUIContrl : BasePlayerUI
 
     Vector3 CaculatePositon(float radius)
     {
-        Vector3 mainCameraDir = mCamera.transform.position;
-        return mainCameraDir + mMainCameraForward.normalized * radius;
+        Vector3 mainCameraDir = mMainCameraForward;
+        return mCamera.transform.position + mainCameraDir.normalized * radius;
     }
 
     void OnReplayEvent(GameObject go)
