@@ -52,8 +52,8 @@ namespace OBMENEX
             for (int i = 0; i < CLIPNUM; i++)
             {
                 uvs[i] = new Vector2(Mathf.Sin(PI * i / (CLIPNUM - 1)), Mathf.Sin(PI * i / (CLIPNUM - 1)));
-                uvs[CLIPNUM + i] = new Vector2(((i) * 1) / (float)(CLIPNUM - 1), 1);
-                uvs[CLIPNUM * 2 + i] = new Vector2(((i) * 1) / (float)(CLIPNUM - 1), 0);
+                uvs[CLIPNUM + i] = new Vector2(i / (float)(CLIPNUM - 1), 1);
+                uvs[CLIPNUM * 2 + i] = new Vector2(i / (float)(CLIPNUM - 1), 0);
                 uvs[CLIPNUM * 3 + i] = new Vector2(Mathf.Sin(PI * i / (CLIPNUM - 1)), Mathf.Sin(PI * i / (CLIPNUM - 1)));
             }
             m_Mesh.uv = uvs;
@@ -66,7 +66,7 @@ namespace OBMENEX
                 triangs[j + 5] = CLIPNUM + (i + 1);
 
                 triangs[j + 6] = CLIPNUM * 2 + i;
-                triangs[j + 7] = CLIPNUM * 2 + ((i + 1));
+                triangs[j + 7] = CLIPNUM * 2 + (i + 1);
                 triangs[j + 8] = CLIPNUM + (i + 1);
             }
             m_Mesh.triangles = triangs;

@@ -47,7 +47,7 @@ namespace OBMENEX
             {
                 for (int j = 0; j < LIENUM; j++)
                 {
-                    points[i * LIENUM + j] = new Vector3(-1 + (2 * i) / 1f, -1 + (2 * j) / 1f, 0);
+                    points[i * LIENUM + j] = new Vector3(-1 + (2 * i) / (float)(HANGNUM - 1), -1 + (2 * j) / (float)(LIENUM - 1), 0);
                 }
             }
             m_Mesh.vertices = points;
@@ -56,7 +56,7 @@ namespace OBMENEX
             {
                 for (int j = 0; j < LIENUM; j++)
                 {
-                    uvs[i * LIENUM + j] = new Vector2(i * 1 / (float)(HANGNUM - 1), j * 1f / (LIENUM - 1));
+                    uvs[i * LIENUM + j] = new Vector2(i / (float)(HANGNUM - 1), j * 1f / (LIENUM - 1));
                 }
             }
             m_Mesh.uv = uvs;

@@ -41,42 +41,42 @@ public class HalfPanorameBoll
         m_Renderer = m_Obj.GetComponent<SkinnedMeshRenderer>();
 
         //顶点数据
-        Vector3[] vertices = new Vector3[10000];
+        Vector3[] vertices = new Vector3[LIENUM * HANGNUM];
 
-        for (int j = 0; j < 100; j++)
+        for (int j = 0; j < HANGNUM; j++)
         {
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < LIENUM; i++)
             {
-                vertices[j * 100 + i] = new Vector3(Mathf.Sin(PI * j / 99) * Mathf.Sin((2 * PI) * i / 99), Mathf.Cos(PI * j / 99), Mathf.Sin(PI * j / 99) * Mathf.Cos((2 * PI) * i / 99));
+                vertices[j * LIENUM + i] = new Vector3(Mathf.Sin(PI * j / (HANGNUM - 1)) * Mathf.Sin((2 * PI) * i / (LIENUM - 1)), Mathf.Cos(PI * j / (HANGNUM - 1)), Mathf.Sin(PI * j / (HANGNUM - 1)) * Mathf.Cos((2 * PI) * i / (LIENUM - 1)));
             }
         }
         mesh.vertices = vertices;
 
         //贴图UV坐标
-        Vector2[] uv = new Vector2[10000];
-        for (int j = 0; j < 100; j++)
+        Vector2[] uv = new Vector2[LIENUM * HANGNUM];
+        for (int j = 0; j < HANGNUM; j++)
         {
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < LIENUM; i++)
             {
-                uv[j * 100 + i] = new Vector2(1 - (i * 1.0f / 99) * 2, 1 - (j * 1.0f / 99));
+                uv[j * LIENUM + i] = new Vector2(1 - (i * 1.0f / (LIENUM - 1)) * 2, 1 - (j * 1.0f / (HANGNUM - 1)));
             }
         }
         mesh.uv = uv;
 
         //网格生成
-        int[] vertexsIndex = new int[99 * 2 * 99 * 3];
-        for (int j = 0; j < 99; j++)
+        int[] vertexsIndex = new int[(HANGNUM - 1) * 2 * (LIENUM - 1) * 3];
+        for (int j = 0; j < HANGNUM - 1; j++)
         {
             for (int i = 0; i < 49; i++)
             {
-                int m = (j * 2 * 99 + i * 2) * 3;
-                vertexsIndex[m + 0] = j * 100 + i;
-                vertexsIndex[m + 1] = (j + 1) * 100 + i;
-                vertexsIndex[m + 2] = j * 100 + i + 1;
+                int m = (j * 2 * (LIENUM - 1) + i * 2) * 3;
+                vertexsIndex[m + 0] = j * LIENUM + i;
+                vertexsIndex[m + 1] = (j + 1) * LIENUM + i;
+                vertexsIndex[m + 2] = j * LIENUM + i + 1;
 
-                vertexsIndex[m + 3] = (j + 1) * 100 + i + 1;
-                vertexsIndex[m + 4] = j * 100 + i + 1;
-                vertexsIndex[m + 5] = (j + 1) * 100 + i;
+                vertexsIndex[m + 3] = (j + 1) * LIENUM + i + 1;
+                vertexsIndex[m + 4] = j * LIENUM + i + 1;
+                vertexsIndex[m + 5] = (j + 1) * LIENUM + i;
             }
         }
         //三角面顶点赋值
@@ -92,14 +92,14 @@ public class HalfPanorameBoll
 
 
         //bone权重
-        BoneWeight[] weight = new BoneWeight[10000];
+        BoneWeight[] weight = new BoneWeight[LIENUM * HANGNUM];
 
         for (int i = 0; i < 4950; i++)
         {
             weight[i].boneIndex0 = 0;
             weight[i].weight0 = 1;
         }
-        for (int i = 4950; i < 10000; i++)
+        for (int i = 4950; i < LIENUM * HANGNUM; i++)
         {
             weight[i].boneIndex0 = 1;
             weight[i].weight0 = 1;

@@ -45,22 +45,22 @@ namespace OBMENEX
                             switch (i)
                             {
                                 case 0://前
-                                    uvs[index] = new Vector2(_Trisection + _Trisection * j * 1.0f / 1.0f, _HalfSection + _HalfSection * k * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(_Trisection + _Trisection * j * 1.0f / (LIENUM - 1), _HalfSection + _HalfSection * k * 1.0f / (HANGNUM - 1));
                                     break;
                                 case 1://左
-                                    uvs[index] = new Vector2(_Trisection * k * 1.0f / 1.0f, 1 - _HalfSection * j * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(_Trisection * k * 1.0f / (HANGNUM - 1), 1 - _HalfSection * j * 1.0f / (LIENUM - 1));
                                     break;
                                 case 2://右
-                                    uvs[index] = new Vector2(1 - _Trisection * k * 1.0f / 1.0f, _HalfSection + _HalfSection * j * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(1 - _Trisection * k * 1.0f / (HANGNUM - 1), _HalfSection + _HalfSection * j * 1.0f / (LIENUM - 1));
                                     break;
                                 case 3://上
-                                    uvs[index] = new Vector2(_Trisection * j * 1.0f / 1.0f, _HalfSection * k * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(_Trisection * j * 1.0f / (LIENUM - 1), _HalfSection * k * 1.0f / (HANGNUM - 1));
                                     break;
                                 case 4://下
-                                    uvs[index] = new Vector2(_Trisection + _Trisection * j * 1.0f / 1.0f, _HalfSection * k * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(_Trisection + _Trisection * j * 1.0f / (LIENUM - 1), _HalfSection * k * 1.0f / (HANGNUM - 1));
                                     break;
                                 case 5://后
-                                    uvs[index] = new Vector2(2 * _Trisection + _Trisection * j * 1.0f / 1.0f, _HalfSection * k * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(2 * _Trisection + _Trisection * j * 1.0f / (LIENUM - 1), _HalfSection * k * 1.0f / (HANGNUM - 1));
                                     break;
                             }
                         }
@@ -70,22 +70,22 @@ namespace OBMENEX
                             switch (i)
                             {
                                 case 0://前
-                                    uvs[index] = new Vector2(j * 1.0f / 1.0f, 2 * _Trisection + _SixSection * k * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(j * 1.0f / (LIENUM - 1), 2 * _Trisection + _SixSection * k * 1.0f / (HANGNUM - 1));
                                     break;
                                 case 1://左
-                                    uvs[index] = new Vector2(k * 1.0f / 1.0f, 1 - _SixSection * j * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(k * 1.0f / (HANGNUM - 1), 1 - _SixSection * j * 1.0f / (LIENUM - 1));
                                     break;
                                 case 2://右
-                                    uvs[index] = new Vector2(1 - k * 1.0f / 1.0f, _HalfSection + _SixSection * j * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(1 - k * 1.0f / (HANGNUM - 1), _HalfSection + _SixSection * j * 1.0f / (LIENUM - 1));
                                     break;
                                 case 3://上
-                                    uvs[index] = new Vector2(j * 1.0f / 1.0f, _SixSection + _SixSection * k * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(j * 1.0f / (LIENUM - 1), _SixSection + _SixSection * k * 1.0f / (HANGNUM - 1));
                                     break;
                                 case 4://下
-                                    uvs[index] = new Vector2(j * 1.0f / 1.0f, _SixSection * k * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(j * 1.0f / (LIENUM - 1), _SixSection * k * 1.0f / (HANGNUM - 1));
                                     break;
                                 case 5://后
-                                    uvs[index] = new Vector2(j * 1.0f / 1.0f, _Trisection + _SixSection * k * 1.0f / 1.0f);
+                                    uvs[index] = new Vector2(j * 1.0f / (LIENUM - 1), _Trisection + _SixSection * k * 1.0f / (HANGNUM - 1));
                                     break;
                             }
                         }
@@ -115,22 +115,22 @@ namespace OBMENEX
                         switch (i)
                         {
                             case 0://前
-                                vertices[index] = new Vector3(-1 + 2 * j * 1.0f / 1.0f, -1 + 2 * k * 1.0f / 1.0f, 1);
+                                vertices[index] = new Vector3(-1 + 2 * j * 1.0f / (LIENUM - 1), -1 + 2 * k * 1.0f / (HANGNUM - 1), 1);
                                 break;
                             case 1://左
-                                vertices[index] = new Vector3(-1, 1 - 2 * j * 1.0f / 1.0f, -1 + 2 * k * 1.0f / 1.0f);
+                                vertices[index] = new Vector3(-1, 1 - 2 * j * 1.0f / (LIENUM - 1), -1 + 2 * k * 1.0f / (HANGNUM - 1));
                                 break;
                             case 2://右
-                                vertices[index] = new Vector3(1, -1 + 2 * j * 1.0f / 1.0f, -1 + 2 * k * 1.0f / 1.0f);
+                                vertices[index] = new Vector3(1, -1 + 2 * j * 1.0f / (LIENUM - 1), -1 + 2 * k * 1.0f / (HANGNUM - 1));
                                 break;
                             case 3://上
-                                vertices[index] = new Vector3(-1 + 2 * j * 1.0f / 1.0f, 1, 1 - 2 * k * 1.0f / 1.0f);
+                                vertices[index] = new Vector3(-1 + 2 * j * 1.0f / (LIENUM - 1), 1, 1 - 2 * k * 1.0f / (HANGNUM - 1));
                                 break;
                             case 4://下
-                                vertices[index] = new Vector3(-1 + 2 * j * 1.0f / 1.0f, -1, -1 + 2 * k * 1.0f / 1.0f);
+                                vertices[index] = new Vector3(-1 + 2 * j * 1.0f / (LIENUM - 1), -1, -1 + 2 * k * 1.0f / (HANGNUM - 1));
                                 break;
                             case 5://后
-                                vertices[index] = new Vector3(1 - 2 * j * 1.0f / 1.0f, -1 + 2 * k * 1.0f / 1.0f, -1);
+                                vertices[index] = new Vector3(1 - 2 * j * 1.0f / (LIENUM - 1), -1 + 2 * k * 1.0f / (HANGNUM - 1), -1);
                                 break;
                         }
                     }
@@ -151,22 +151,22 @@ namespace OBMENEX
                         switch (i)
                         {
                             case 0://前
-                                uvs[index] = new Vector2(_Trisection + _Trisection * j * 1.0f / 1.0f, _HalfSection + _HalfSection * k * 1.0f / 1.0f);
+                                uvs[index] = new Vector2(_Trisection + _Trisection * j * 1.0f / (LIENUM - 1), _HalfSection + _HalfSection * k * 1.0f / (HANGNUM - 1));
                                 break;
                             case 1://左
-                                uvs[index] = new Vector2(_Trisection * k * 1.0f / 1.0f, 1 - _HalfSection * j * 1.0f / 1.0f);
+                                uvs[index] = new Vector2(_Trisection * k * 1.0f / (HANGNUM - 1), 1 - _HalfSection * j * 1.0f / (LIENUM - 1));
                                 break;
                             case 2://右
-                                uvs[index] = new Vector2(1 - _Trisection * k * 1.0f / 1.0f, _HalfSection + _HalfSection * j * 1.0f / 1.0f);
+                                uvs[index] = new Vector2(1 - _Trisection * k * 1.0f / (HANGNUM - 1), _HalfSection + _HalfSection * j * 1.0f / (LIENUM - 1));
                                 break;
                             case 3://上
-                                uvs[index] = new Vector2(_Trisection * j * 1.0f / 1.0f, _HalfSection * k * 1.0f / 1.0f);
+                                uvs[index] = new Vector2(_Trisection * j * 1.0f / (LIENUM - 1), _HalfSection * k * 1.0f / (HANGNUM - 1));
                                 break;
                             case 4://下
-                                uvs[index] = new Vector2(_Trisection + _Trisection * j * 1.0f / 1.0f, _HalfSection * k * 1.0f / 1.0f);
+                                uvs[index] = new Vector2(_Trisection + _Trisection * j * 1.0f / (LIENUM - 1), _HalfSection * k * 1.0f / (HANGNUM - 1));
                                 break;
                             case 5://后
-                                uvs[index] = new Vector2(2 * _Trisection + _Trisection * j * 1.0f / 1.0f, _HalfSection * k * 1.0f / 1.0f);
+                                uvs[index] = new Vector2(2 * _Trisection + _Trisection * j * 1.0f / (LIENUM - 1), _HalfSection * k * 1.0f / (HANGNUM - 1));
                                 break;
                         }
                     }

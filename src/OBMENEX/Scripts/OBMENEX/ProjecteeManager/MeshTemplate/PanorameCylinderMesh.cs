@@ -51,8 +51,8 @@ namespace OBMENEX
             for (int i = 0; i < CLIPNUM; i++)
             {
                 uv[i] = new Vector2(Mathf.Sin(2 * PI * i / (CLIPNUM - 1)), Mathf.Sin(2 * PI * i / (CLIPNUM - 1)));
-                uv[CLIPNUM + i] = new Vector2(i * 1.0f / ((CLIPNUM - 1)), 1);
-                uv[CLIPNUM * 2 + i] = new Vector2(i * 1.0f / ((CLIPNUM - 1)), 0);
+                uv[CLIPNUM + i] = new Vector2(i * 1.0f / (CLIPNUM - 1), 1);
+                uv[CLIPNUM * 2 + i] = new Vector2(i * 1.0f / (CLIPNUM - 1), 0);
                 uv[CLIPNUM * 3 + i] = new Vector2(Mathf.Sin(2 * PI * i / (CLIPNUM - 1)), Mathf.Sin(2 * PI * i / (CLIPNUM - 1)));
 
             }
