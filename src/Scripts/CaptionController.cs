@@ -73,7 +73,6 @@ public class CaptionController : MonoBehaviour
 
         }
 
-        Vector3 tempaVector3 = mMainCamera.transform.forward / Mathf.Cos(Mathf.Deg2Rad * 30);
         Vector3 pos = mMainCamera.transform.position + mMainCamera.transform.forward * distance - mMainCamera.transform.up * 2;
         mCaptionText.transform.position = pos;
         Vector3 direction = mCaptionText.transform.position - mMainCamera.transform.position;

@@ -135,9 +135,6 @@ namespace ASSParser
                 string mCanText = string.Empty;
                 string mTextStyle = string.Empty;
 
-                string mTestId = "\\\\N|\\}";
-                //test \N{\fs21.000000\pos(961,100)\c&H0000DC&\fe134\fn方正兰亭刊黑_GBK}
-                string[] mResult = System.Text.RegularExpressions.Regex.Split(dialogueText, mTestId);
                 mChiText = dialogueText;
 
                 ASSDialogue mASSDialogue = new ASSDialogue();

@@ -163,8 +163,7 @@ public class VrPlayerUIContrl : BasePlayerUI
 
     Vector3 CaculatePositon(float radius)
     {
-        Vector3 mainCameraDir = mMainCameraForward;
-        return mCamera.transform.position + mainCameraDir.normalized * radius;
+        return mCamera.transform.position + mMainCameraForward.normalized * radius;
     }
 
     void OnReplayEvent(GameObject go)
@@ -263,7 +262,7 @@ public class VrPlayerUIContrl : BasePlayerUI
 
     public override void UpdateVideoSliderPrecent(int current, int total)
     {
-        if (this.mVRVideoSlider != null) this.mVRVideoSlider.value2 = (float)current / (float)total;
+        if (this.mVRVideoSlider != null) this.mVRVideoSlider.value2 = current / (float)total;
         if (this.mPassedTimeText != null) this.mPassedTimeText.text = FormatLeftTime(current);
     }
 

@@ -421,8 +421,7 @@ public class BakePlayerUICtrl : BasePlayerUI
 	Sprite LoadSprite(string path)
 	{
 		Texture2D icon = Resources.Load(path) as Texture2D;
-		Sprite sp = new Sprite();
-		sp = Sprite.Create(icon, new Rect(0, 0, icon.width, icon.height), new Vector2(0, 0));
+		Sprite sp = Sprite.Create(icon, new Rect(0, 0, icon.width, icon.height), new Vector2(0, 0));
 		return sp;
 	}
 
