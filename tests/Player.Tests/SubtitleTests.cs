@@ -59,8 +59,9 @@ namespace Player.Tests
                 + "Dialogue: 0,1:02:03.25,1:02:04.00,Default,,0,0,0,,last\n"));
 
             ASSEvents events = new ASSEvents(reader);
-            List<ASSEvents.ASSDialogue> dialogue = events.AssDialogueList();
-            CultureInfo.CurrentCulture = culture;
+            List<ASSEvents.ASSDialogue> dialogue;
+            try { dialogue = events.AssDialogueList(); }
+            finally { CultureInfo.CurrentCulture = culture; }
             Assert.Equal(2, dialogue.Count);
             Assert.Equal(1.5f, dialogue[0].startTime, 3);
             Assert.Equal(3f, dialogue[0].endTime, 3);
